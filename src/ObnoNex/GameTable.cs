@@ -50,6 +50,14 @@ namespace ObnoNex {
 		}	
 
 		/// <summary>
+		/// A match begins when the table's scene starts.
+		/// </summary>
+		private void Start() {
+			Init ();
+			Game.Instance.gameState = Game.State.GameStarted;
+		}
+
+		/// <summary>
 		/// Scores reset before the puck is placed, so score views see the zero before a new match
 		/// begins.
 		/// </summary>
