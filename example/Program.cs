@@ -70,6 +70,7 @@ public static class Scenes {
 			float side = player == Game.Player.PlayerOne ? -1 : 1;
 			GameObject paddle = Make ("Paddle " + player, new Vector3 (0, 2 * side, 0), null, o => {
 				o.transform.localScale = new Vector3 (0.7f, 0.7f, 1);
+				o.AddComponent<Collider2D> ();
 				o.AddComponent<PaddleTypeView> ().player = player;
 				o.GetComponent<PaddleTypeView> ().paddleSprites = Art<Sprite> ("paddle ", 8);
 				Make ("Glow", Vector3.zero, o.transform, glow => glow.AddComponent<SpriteRenderer> ().enabled = false);
