@@ -76,7 +76,6 @@ public class TableTests : SceneTest {
 	public void MatchStartsWithTheTableResetAndTheComputersSpeedOfTheMode(Game.Mode mode, float speedAI) {
 		Game.playerOneScore = 3;
 		Scenes.Table (mode);
-		_screen = Camera.main;
 		PaddleOf (Game.Player.PlayerOne).transform.position = new Vector3 (1, -1, 0);
 		Host.Step (Frame);
 

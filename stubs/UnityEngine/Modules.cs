@@ -54,8 +54,8 @@ namespace UnityEngine {
 		private float WorldUnitsPerPixel { get { return orthographicSize * 2 / pixelHeight; } }
 
 		public Vector3 ScreenToWorldPoint(Vector3 position) {
-			Vector3 local = new Vector3 (position.x - pixelWidth / 2f, position.y - pixelHeight / 2f, 0) * WorldUnitsPerPixel;
-			return transform.position + transform.rotation * new Vector3 (local.x, local.y, position.z);
+			Vector3 local = new Vector3 ((position.x - pixelWidth / 2f) * WorldUnitsPerPixel, (position.y - pixelHeight / 2f) * WorldUnitsPerPixel, position.z);
+			return transform.position + transform.rotation * local;
 		}
 
 		public Vector3 WorldToScreenPoint(Vector3 position) {

@@ -235,7 +235,7 @@ namespace UnityEngine {
 
 		internal void ResumeCoroutines() {
 			foreach (Coroutine coroutine in _coroutines.ToArray ()) {
-				if (Time.time >= coroutine._resumeAt) {
+				if (!coroutine._done && Time.time >= coroutine._resumeAt) {
 					coroutine.Resume ();
 				}
 			}
