@@ -155,6 +155,12 @@ public class TableTests : SceneTest {
 		paddle.SendMessage ("OnCollisionStay2D", Contact (Puck.Instance, -0.3f, -1), SendMessageOptions.RequireReceiver);
 		Assert.Equal (velocity.y + 12.5f * Frame, PuckBody.velocity.y, 4);
 
+		// A contact that goes on holds the glow from its last step.
+		StepFor (0.1f);
+		paddle.SendMessage ("OnCollisionStay2D", Contact (Puck.Instance, -0.3f, -1), SendMessageOptions.RequireReceiver);
+		StepFor (0.1f);
+		Assert.True (paddle.glowOverlays [0].enabled);
+
 		StepFor (3);
 		Assert.True (null == spark);
 	}
@@ -185,6 +191,10 @@ public class TableTests : SceneTest {
 
 		Puck.Instance.SendMessage ("OnCollisionEnter2D", Contact (Find<Border> ("Border PlayerOne"), 0, 1), SendMessageOptions.RequireReceiver);
 		Assert.Equal (new[] { "sound puck_hit" }, Host.log);
+		Assert.True (Puck.Instance.glowOverlays [0].enabled);
+		StepFor (0.1f);
+		Puck.Instance.SendMessage ("OnCollisionStay2D", Contact (Find<Border> ("Border PlayerOne"), 0, 1), SendMessageOptions.RequireReceiver);
+		StepFor (0.1f);
 		Assert.True (Puck.Instance.glowOverlays [0].enabled);
 
 		PuckBody.velocity = new Vector2 (0, 100);
@@ -257,6 +267,21 @@ public class TableTests : SceneTest {
 		Assert.Equal (1, Game.playerOneScore);
 		Assert.Equal (0, GameTable.Instance.goalAnimator.transform.parent.rotation.eulerAngles.z, 3);
 		AssertNear (new Vector3 (0, 3.5f, 0), Puck.Instance.transform.position);
+	}
+
+	[Fact]
+	public void GoalWhileThePuckIsPlacedStartsThePlacingAndTheBannerAgain() {
+		StartTableWithPuckPlaced ();
+
+		Goal ("Gate PlayerOne");
+		StepFor (0.6f);
+		Goal ("Gate PlayerTwo");
+		StepFor (0.3f);
+		Assert.True (PlayerGate.isPlacingPuckNow);
+		AssertNear (new Vector3 (0, 3.5f, 0), Puck.Instance.transform.position);
+		AssertNear (new Vector3 (1.375f, 1.375f, 2.75f), Puck.Instance.transform.localScale);
+		StepFor (1.2f);
+		Assert.True (GameTable.Instance.goalAnimator.GetBool ("IsGoal"));
 	}
 
 	[Fact]

@@ -130,7 +130,7 @@ namespace ObnoNex {
 		public void StartGoalAnimation(float degrees) {
 			goalAnimator.transform.parent.rotation = Quaternion.Euler (new Vector3 (0, 0, degrees));
 			StopCoroutine ("GoalAnimation");
-			StartCoroutine (GoalAnimation (1.7f));
+			StartCoroutine ("GoalAnimation", 1.7f);
 		}
 		private IEnumerator GoalAnimation(float secondsToWait) {
 			goalAnimator.SetBool ("IsGoal", true);
@@ -144,7 +144,7 @@ namespace ObnoNex {
 		public void StartWinAnimation(float degrees) {
 			youWinAnimator.transform.parent.rotation = Quaternion.Euler (new Vector3 (0, 0, degrees));
 			StopCoroutine ("WinAnimation");
-			StartCoroutine (WinAnimation (0.5f));
+			StartCoroutine ("WinAnimation", 0.5f);
 		}
 		private IEnumerator WinAnimation(float secondsToWait) {
 			youWinAnimator.SetBool ("isWin", true);
@@ -155,7 +155,7 @@ namespace ObnoNex {
 		public void StartLoseAnimation(float degrees) {
 			youLoseAnimator.transform.parent.rotation = Quaternion.Euler (new Vector3 (0, 0, degrees));
 			StopCoroutine ("LoseAnimation");
-			StartCoroutine (LoseAnimation (0.5f));
+			StartCoroutine ("LoseAnimation", 0.5f);
 		}
 		private IEnumerator LoseAnimation(float secondsToWait) {
 			youLoseAnimator.SetBool ("isLose", true);

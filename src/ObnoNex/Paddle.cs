@@ -48,7 +48,7 @@ namespace ObnoNex {
 			// Glow starts for every contact, before the puck check, so hitting walls or other
 			// paddles also lights it.
 			StopCoroutine ("GlowOnCollision");
-			StartCoroutine (GlowOnCollision ());
+			StartCoroutine ("GlowOnCollision");
 
 			if (collision.gameObject != Puck.Instance.gameObject) {
 				return;

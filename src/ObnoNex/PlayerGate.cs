@@ -43,8 +43,10 @@ namespace ObnoNex {
 				if (Game.playerTwoScore >= maxGoals) {
 					Game.Instance.gameState = Game.State.GameFinished;
 
-					GameTable.Instance.StartWinAnimation (180);
-					GameTable.Instance.StartLoseAnimation (180);
+					if (null != GameTable.Instance) {
+						GameTable.Instance.StartWinAnimation (180);
+						GameTable.Instance.StartLoseAnimation (180);
+					}
 					return;
 				}
 				else {
@@ -63,8 +65,10 @@ namespace ObnoNex {
 				if (Game.playerOneScore >= maxGoals) {
 					Game.Instance.gameState = Game.State.GameFinished;
 
-					GameTable.Instance.StartWinAnimation (0);
-					GameTable.Instance.StartLoseAnimation (0);
+					if (null != GameTable.Instance) {
+						GameTable.Instance.StartWinAnimation (0);
+						GameTable.Instance.StartLoseAnimation (0);
+					}
 					return;
 				}
 				else {
@@ -76,8 +80,11 @@ namespace ObnoNex {
 		}
 
 		public void StartPlacingPuck(Vector3 pos) {
-			StopCoroutine ("PlacingPuck");
-			StartCoroutine (PlacingPuck (pos));
+			// The puck is one, so a placement that another gate started is stopped too.
+			foreach (PlayerGate gate in FindObjectsOfType<PlayerGate> ()) {
+				gate.StopCoroutine ("PlacingPuck");
+			}
+			StartCoroutine ("PlacingPuck", pos);
 		}
 
 		/// <summary>

@@ -147,7 +147,7 @@ namespace ObnoNex {
 
 		private void OnCollision2D(Collision2D collision) {
 			StopCoroutine ("GlowOnCollision");
-			StartCoroutine (GlowOnCollision ());
+			StartCoroutine ("GlowOnCollision");
 		}
 
 		private void OnCollisionEnter2D(Collision2D collision) {

@@ -3,6 +3,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Reflection;
 
 namespace UnityEngine {
 	public class Object {
@@ -227,10 +228,20 @@ namespace UnityEngine {
 		}
 
 		/// <summary>
-		/// Unity stops by name only the coroutines started by name, with StartCoroutine(string);
-		/// nothing here starts one that way, so there is nothing to stop.
+		/// Starts the method of that name, with the value when it takes one.
+		/// </summary>
+		public Coroutine StartCoroutine(string methodName, object value = null) {
+			MethodInfo method = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			Coroutine coroutine = StartCoroutine ((IEnumerator)method.Invoke (this, method.GetParameters ().Length == 0 ? null : new[] { value }));
+			coroutine._methodName = methodName;
+			return coroutine;
+		}
+
+		/// <summary>
+		/// As in Unity, stops by name only the coroutines started by that name.
 		/// </summary>
 		public void StopCoroutine(string methodName) {
+			_coroutines.ForEach (c => c._done |= c._methodName == methodName);
 		}
 
 		internal void ResumeCoroutines() {
@@ -246,6 +257,7 @@ namespace UnityEngine {
 	public class Coroutine {
 		private readonly IEnumerator _routine;
 		internal float _resumeAt;
+		internal string _methodName;
 		internal bool _done;
 
 		internal Coroutine(IEnumerator routine) {
