@@ -45,8 +45,8 @@ namespace ObnoNex {
 			_instance = this;
 			// Buttons and borders are collected once here, so ones created after Awake are never
 			// initialised by this table.
-			_playerButtons = FindObjectsOfType<ButtonPlayer>() as ButtonPlayer[];
-			_borders = FindObjectsOfType<Border>() as Border[];
+			_playerButtons = FindObjectsOfType<ButtonPlayer>();
+			_borders = FindObjectsOfType<Border>();
 		}	
 
 		/// <summary>
