@@ -26,7 +26,6 @@ namespace ObnoNex
 
         [Range(0.5f, 1.0f)]
         public float height = 1.0f;
-        private Transform _t;
         private Rect _rect;
         private Vector3 _v3;
         private InputTouch _inputTouch;
