@@ -14,13 +14,13 @@ public class BillboardLaub : MonoBehaviour
     void Update()
     {
         Vector3 proj;
-		Vector3 temp;
+		Vector3 cameraSpacePos;
 
 
-        temp = mainCamTransform.InverseTransformPoint(cachedTransform.position);
-		// temp.z is depth in camera space; below zero the object is behind the camera and its
+        cameraSpacePos = mainCamTransform.InverseTransformPoint(cachedTransform.position);
+		// cameraSpacePos.z is depth; below zero the object is behind the camera and its
 		// renderer is hidden.
-		if (temp.z >= 0)
+		if (cameraSpacePos.z >= 0)
 		{
 			proj = mainCamTransform.position - cachedTransform.position;
 			// Keeping only the height difference puts the target at the camera's x and z but the
