@@ -121,17 +121,32 @@ namespace UnityEngine {
 		/// one; false when it has none.
 		/// </summary>
 		internal static bool Send(MonoBehaviour behaviour, string methodName, object value) {
-			MethodInfo method = behaviour.GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+			MethodInfo method = Find (behaviour, methodName);
 			if (null == method) {
 				return false;
 			}
+			Call (behaviour, method, value);
+			return true;
+		}
+
+		/// <summary>
+		/// The behaviour's method of that name, whatever its access.
+		/// </summary>
+		internal static MethodInfo Find(MonoBehaviour behaviour, string methodName) {
+			return behaviour.GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		}
+
+		/// <summary>
+		/// Calls the method with the value when it takes one, and gives back what it returns.
+		/// </summary>
+		internal static object Call(MonoBehaviour behaviour, MethodInfo method, object value) {
 			try {
-				method.Invoke (behaviour, method.GetParameters ().Length == 0 ? null : new[] { value });
+				return method.Invoke (behaviour, method.GetParameters ().Length == 0 ? null : new[] { value });
 			}
 			catch (TargetInvocationException e) {
 				ExceptionDispatchInfo.Throw (e.InnerException);
+				return null;
 			}
-			return true;
 		}
 	}
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using System.Reflection;
 
 namespace UnityEngine {
 	public class Object {
@@ -231,8 +230,7 @@ namespace UnityEngine {
 		/// Starts the method of that name, with the value when it takes one.
 		/// </summary>
 		public Coroutine StartCoroutine(string methodName, object value = null) {
-			MethodInfo method = GetType ().GetMethod (methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-			Coroutine coroutine = StartCoroutine ((IEnumerator)method.Invoke (this, method.GetParameters ().Length == 0 ? null : new[] { value }));
+			Coroutine coroutine = StartCoroutine ((IEnumerator)Host.Call (this, Host.Find (this, methodName), value));
 			coroutine._methodName = methodName;
 			return coroutine;
 		}
